@@ -1,0 +1,9 @@
+namespace ZALVAVIA.PhonoWriter.Mac
+{
+    partial class NSViewFirstMouse
+    {
+        void ReleaseDesignerOutlets()
+        {
+        }
+    }
+}
