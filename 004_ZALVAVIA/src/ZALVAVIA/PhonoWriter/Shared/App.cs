@@ -240,7 +240,7 @@ namespace ZALVAVIA.PhonoWriter.Shared
 
             // Check is called again after the dialog, so a license entered there is taken into
             // account; if it is still Wrong, the process exits.
-            if (License.Check() != Enumerations.LicenseState.Ok)
+            if (License.Check() != Enumerations.LicenseState.Activated)
             {
                 LoadLicenseWindow();
                 LicenseWindow.ShowDialog();
@@ -251,7 +251,7 @@ namespace ZALVAVIA.PhonoWriter.Shared
                 Environment.Exit(0);
             }
 
-            if (License.State == Enumerations.LicenseState.Ok)
+            if (License.State == Enumerations.LicenseState.Activated)
             {
                 _log.Info("License::FirstName : " + License.FirstName);
                 _log.Info("License::LastName : " + License.LastName);
@@ -458,7 +458,7 @@ namespace ZALVAVIA.PhonoWriter.Shared
                     {
                         CheckLicense();
 
-                        if (License.State == Enumerations.LicenseState.Ok)
+                        if (License.State == Enumerations.LicenseState.Activated)
                         {
                             PredictionsWindow.SetTopmost(true);
                             SpyService.Start(false);
@@ -522,7 +522,7 @@ namespace ZALVAVIA.PhonoWriter.Shared
             PredictionsWindow.DefinitionsFont = Configuration.DefinitionsFont;
             PredictionsWindow.DefinitionsFontSize = Configuration.DefinitionsFontSize;
             PredictionsWindow.PredictionsFont = Configuration.PredictionsFont;
-            PredictionsWindow.DefinitionsFontSize = Configuration.DefinitionsFontSize;
+            PredictionsWindow.PredictionsFontSize = Configuration.PredictionsFontSize;
             PredictionsWindow.Shortcuts = Configuration.UseFunctionButtons;
         }
 

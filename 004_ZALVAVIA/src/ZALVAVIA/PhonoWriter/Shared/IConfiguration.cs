@@ -16,8 +16,8 @@ namespace ZALVAVIA.PhonoWriter.Shared
         int Language { get; set; }
 
         /// <summary>
-        /// DictionariesManager.Initialize uses this as a zero-based index into the loaded
-        /// dictionaries. SpeechEnginesManager.Play also converts it to the spoken language string.
+        /// 1-based: DictionariesManager reads element Dictionary - 1 of the loaded dictionaries.
+        /// SpeechEnginesManager.Play also converts it to the spoken language string.
         /// </summary>
         int Dictionary { get; set; }
 

@@ -85,9 +85,8 @@ namespace ZALVAVIA.PhonoWriter.Shared.Managers
                 return false;
             }
 
-            // Configuration.Dictionary is used here directly as a zero-based index, with no
-            // subtraction.
-            CurrentDictionary = _dictionaries[App.Current.Configuration.Dictionary];
+            // Configuration.Dictionary is 1-based, as everywhere else.
+            CurrentDictionary = _dictionaries[App.Current.Configuration.Dictionary - 1];
 
             return true;
         }

@@ -1,6 +1,5 @@
 using ZALVAVIA.PhonoWriter.Shared.Classes;
 using ZALVAVIA.PhonoWriter.Shared.Services.SpyService;
-using ZALVAVIA.PhonoWriter.Shared.Services.SpyService.Exceptions;
 using System;
 
 namespace ZALVAVIA.PhonoWriter.Client.Sources.Services.SpyService.Processes

@@ -1,0 +1,11 @@
+using ZALVAVIA.PhonoWriter.Shared.Classes;
+
+namespace ZALVAVIA.PhonoWriter.Shared.Windows
+{
+    /// <summary>
+    /// The editor: a window that is also a source of text.
+    /// </summary>
+    public interface IMainWindow : IWindow, ITextProvider
+    {
+    }
+}
