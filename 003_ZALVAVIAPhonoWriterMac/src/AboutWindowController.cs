@@ -26,8 +26,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
         }
 
         /// <summary>
-        /// Blocks in a modal loop until something stops the modal session; nothing shown here stops
-        /// it.
+        /// Blocks in a modal loop until the window closes.
         /// </summary>
         public void ShowDialog()
         {
@@ -50,6 +49,11 @@ namespace ZALVAVIA.PhonoWriter.Mac
 
             Window.StyleMask &= ~NSWindowStyle.Resizable;
             Window.Title = "TOPKEK";
+
+            Window.WillClose += (sender, e) =>
+            {
+                NSApplication.SharedApplication.StopModal();
+            };
         }
 
         void ReleaseDesignerOutlets()

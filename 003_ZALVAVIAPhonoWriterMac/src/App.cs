@@ -1,25 +1,13 @@
 using AppKit;
 using Foundation;
 using ZALVAVIA.PhonoWriter.Mac;
-using ZALVAVIA.PhonoWriter.Mac.Services.FetchService;
 using ZALVAVIA.PhonoWriter.Shared;
 using ZALVAVIA.PhonoWriter.Shared.Classes;
 using ZALVAVIA.PhonoWriter.Shared.Database;
-using ZALVAVIA.PhonoWriter.Shared.Services.DictionaryService;
-using ZALVAVIA.PhonoWriter.Shared.Services.ErrorService;
-using ZALVAVIA.PhonoWriter.Shared.Services.PredictionsService;
-using ZALVAVIA.PhonoWriter.Shared.Services.ProcessKiller;
-using ZALVAVIA.PhonoWriter.Shared.Services.SendKeysService;
-using ZALVAVIA.PhonoWriter.Shared.Services.SpellingService;
-using ZALVAVIA.PhonoWriter.Shared.Services.UpdateService;
-using ZALVAVIA.PhonoWriter.Shared.Services.ValidationService;
 using System;
 using System.Xml.Serialization;
 using ZALVAVIA.PhonoWriter.Shared.Windows;
 using ZALVAVIA.PhonoWriter.Shared.Services.SpyService;
-using ZALVAVIA.PhonoWriter.Shared.Services.UIService;
-using ZALVAVIA.PhonoWriter.Shared.Services.UpdateService.Results;
-using ZALVAVIA.PhonoWriter.Shared.Services.SendKeysService.Keys;
 using System.Diagnostics.CodeAnalysis;
 
 namespace ZALVAVIA.PhonoWriter.Mac

@@ -218,11 +218,9 @@ namespace ZALVAVIA.PhonoWriter.Mac
             AuditionToolBarItem.Enabled = false;
             ReadingToolBarItem.Enabled = false;
             // Each value is assigned to itself so the setters run and the icons and view match the
-            // saved settings at startup.
-            PredictionsDefinition = Configuration.PredictionsDefinition;
-            PredictionsPicture = Configuration.PictographicPrediction;
-            ListenPredictions = Configuration.PredictionsAudition;
-            ListenText = Configuration.Reading;
+            // saved settings at startup, and again whenever the settings change.
+            ApplyConfiguration();
+            Configuration.ConfigurationChanged += (sender, e) => ApplyConfiguration();
 
             View.PredictionSelected += (sender, e) =>
             {
@@ -235,6 +233,14 @@ namespace ZALVAVIA.PhonoWriter.Mac
             {
                 SelectionDidChange.Invoke(sender, e);
             };
+        }
+
+        private void ApplyConfiguration()
+        {
+            PredictionsDefinition = Configuration.PredictionsDefinition;
+            PredictionsPicture = Configuration.PictographicPrediction;
+            ListenPredictions = Configuration.PredictionsAudition;
+            ListenText = Configuration.Reading;
         }
 
         public void SelectNext()

@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 
 namespace ZALVAVIA.PhonoWriter.Mac
@@ -46,6 +47,44 @@ namespace ZALVAVIA.PhonoWriter.Mac
             }
 
             return range;
+        }
+
+        /// <summary>
+        /// Tells what typing at the caret found: punctuation, a separator after the previous word,
+        /// or the word at the caret.
+        /// </summary>
+        public static void Find(string text, int caret, Action punctuation, Action<string> separator, Action<string> word)
+        {
+            char last = caret > 0 ? text[caret - 1] : ' ';
+
+            if (char.IsPunctuation(last))
+            {
+                punctuation();
+            }
+            else if (IsInvalidChar(last))
+            {
+                separator(GetPreviousWord(text, caret));
+            }
+            else
+            {
+                NSRange range = FindWordBoundries(text, new NSRange(caret, 0));
+                word(text.Substring((int)range.Location, (int)range.Length));
+            }
+        }
+
+        /// <summary>
+        /// The word before the one at the caret, e.g. "je" in "je man" with the caret at the end.
+        /// </summary>
+        public static string GetPreviousWord(string text, int caret)
+        {
+            int end = (int)FindWordBoundries(text, new NSRange(caret, 0)).Location;
+            while (end > 0 && IsInvalidChar(text[end - 1]))
+            {
+                end--;
+            }
+
+            int start = (int)FindWordBoundries(text, new NSRange(end, 0)).Location;
+            return text.Substring(start, end - start);
         }
 
         public static bool IsInvalidChar(char c)

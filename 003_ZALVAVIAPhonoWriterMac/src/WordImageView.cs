@@ -35,14 +35,14 @@ namespace ZALVAVIA.PhonoWriter.Mac
                 if (image != null)
                 {
                     string path = string.Empty;
-                    // Looks for .jpg files here, while the controller's GetImagePath uses .png.
+                    // ImageUtil.Upload stores pictures as .png, as GetImagePath finds them.
                     if (image.Category == 3)
                     {
-                        path = Path.Combine(Shared.App.Current.Constants.IMAGES_CUSTOM_PATH, image.Number.ToString() + ".jpg");
+                        path = Path.Combine(Shared.App.Current.Constants.IMAGES_CUSTOM_PATH, image.Number.ToString() + ".png");
                     }
                     else
                     {
-                        path = Path.Combine(Shared.App.Current.Constants.IMAGES_PATH, image.Number.ToString() + ".jpg");
+                        path = Path.Combine(Shared.App.Current.Constants.IMAGES_PATH, image.Number.ToString() + ".png");
                     }
 
                     if (File.Exists(path))

@@ -243,7 +243,7 @@ namespace ZALVAVIA.Tests
         public override void FocusLastWindow() { }
         public override string GetCurrentApplication() => string.Empty;
         public override string GetPreviousWord() => string.Empty;
-        protected override void OnStart() { }
+        protected override void OnStart(bool limited) { }
         public override void Stop() { }
     }
 }

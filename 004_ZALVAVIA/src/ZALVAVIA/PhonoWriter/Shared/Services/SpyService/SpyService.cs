@@ -23,16 +23,14 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services.SpyService
         public bool CurrentProcessIsPhonoWriter { get; set; }
         public bool IsPaused { get; set; }
 
-        /// <summary>
-        /// True in demo mode, set by Start.
-        /// </summary>
-        protected bool Limited { get; private set; }
-
         public abstract void Apply(string input, string prediction);
         public abstract void FocusLastWindow();
         public abstract string GetCurrentApplication();
         public abstract string GetPreviousWord();
-        protected abstract void OnStart();
+        /// <summary>
+        /// Begins to follow the other applications; limited in demo mode.
+        /// </summary>
+        protected abstract void OnStart(bool limited);
         public abstract void Stop();
 
         /// <summary>
@@ -45,9 +43,8 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services.SpyService
 
         public void Start(bool limited)
         {
-            Limited = limited;
             IsPaused = false;
-            OnStart();
+            OnStart(limited);
         }
 
         public void Pause()
