@@ -122,9 +122,8 @@ namespace AppKit
         {
             MainLoop.Start();
             NSStoryboard.FromName(NSBundle.MainBundle.InfoDictionary["NSMainStoryboardFile"].ToString(), null).LoadApplication(SharedApplication);
-            ConsoleCommands.Start();
-
             MainLoop.Post(() => SharedApplication.Delegate?.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", SharedApplication)));
+            ConsoleCommands.Start();
             MainLoop.Run(() => false);
         }
 
@@ -147,6 +146,7 @@ namespace AppKit
             }
         }
 
+        [Action("terminate:")]
         public void Terminate(NSObject sender)
         {
             Delegate?.WillTerminate(new NSNotification("NSApplicationWillTerminateNotification", this));

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -60,24 +61,51 @@ namespace ZALVAVIA.Tests
         public void NewerRequestOfTheSameClientCancelsTheOlderOne()
         {
             TestApp app = TestApp.Started;
-            BlockingEngine engine = new BlockingEngine();
-            app.SpeechEnginesManager.Engines = new List<SpeechEngine> { engine };
-            app.SpeechEnginesManager.CurrentEngine = engine;
+            ManualResetEventSlim entered = new ManualResetEventSlim();
+            ManualResetEventSlim release = new ManualResetEventSlim();
+            HandIn(new TestEngine((text) =>
+            {
+                entered.Set();
+                release.Wait(5000);
+                return new List<Result> { new Result { text = text, value = 1 } };
+            }));
             try
             {
                 Task<PredictionsResponse> older = Task.Run(() => app.PredictionsService.Request(42, new PredictionsRequest { Text = "maison", Language = 1, Classic = 3, Phonetic = 2 }));
-                Assert.True(engine.Entered.Wait(5000));
+                Assert.True(entered.Wait(5000));
 
                 PredictionsResponse newer = app.PredictionsService.Request(42, new PredictionsRequest { Text = "mai", Language = 1, Classic = 3 });
-                engine.Release.Set();
+                release.Set();
 
                 Assert.NotEmpty(newer.Predictions);
                 Assert.Empty(older.Result.Predictions);
             }
             finally
             {
-                engine.Release.Set();
-                app.SpeechEnginesManager.Engines = new List<SpeechEngine>();
+                release.Set();
+                HandIn(null);
+            }
+        }
+
+        [Fact]
+        public void PhoneticKeepsWhatTheEngineHeardInTheDictionaryWithoutShortDottedHyphenedOrCapitalisedResults()
+        {
+            HandIn(new TestEngine((text) => new List<Result>
+            {
+                new Result { text = "maison", value = 0.9f }, new Result { text = "m", value = 1 }, new Result { text = "mai.son", value = 1 },
+                new Result { text = "-maison", value = 1 }, new Result { text = "Maison", value = 1 }, new Result { text = "l’eau", value = 1 },
+                new Result { text = "la zorglub", value = 0.8f }, new Result { text = "la maison", value = 0.5f }, new Result { text = "chat", value = 0.7f }
+            }));
+            try
+            {
+                List<PredictionValue> predictions = new PredictionPhonetic(TestApp.Started.SpeechEnginesManager).Work("maizon", 2, French, _options);
+
+                Assert.Equal(new[] { "chat", "maison" }, predictions.Select((p) => p.Prediction));
+                Assert.All(predictions, (p) => Assert.Equal(PredictionTypes.PHONETIC, p.Type));
+            }
+            finally
+            {
+                HandIn(null);
             }
         }
 
@@ -99,23 +127,26 @@ namespace ZALVAVIA.Tests
             }
         }
 
-        private class BlockingEngine : SpeechEngine
+        /// <summary>
+        /// Hands the engine to the application's engines manager, or takes the engines back.
+        /// </summary>
+        private static void HandIn(SpeechEngine engine)
         {
-            public ManualResetEventSlim Entered { get; } = new ManualResetEventSlim();
-            public ManualResetEventSlim Release { get; } = new ManualResetEventSlim();
+            TestApp.Started.SpeechEnginesManager.Engines = engine == null ? new List<SpeechEngine>() : new List<SpeechEngine> { engine };
+            TestApp.Started.SpeechEnginesManager.CurrentEngine = engine;
+        }
 
-            public BlockingEngine()
+        private class TestEngine : SpeechEngine
+        {
+            private readonly Func<string, List<Result>> _recognize;
+
+            public TestEngine(Func<string, List<Result>> recognize)
             {
+                _recognize = recognize;
                 AvailableVoices = new List<string> { "Test" };
             }
 
-            public override List<Result> Recognize(string text, string lang, string voice)
-            {
-                Entered.Set();
-                Release.Wait(5000);
-                return new List<Result> { new Result { text = text, value = 1 } };
-            }
-
+            public override List<Result> Recognize(string text, string lang, string voice) => _recognize(text);
             public override void Dispose() { }
             public override void Speak(string text, string lang, float volume, float speed) { }
             public override void SetVoiceToUse(string voiceName) { }
