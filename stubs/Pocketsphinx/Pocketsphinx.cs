@@ -28,27 +28,19 @@ namespace Pocketsphinx
 
     public class Decoder : IDisposable
     {
-        private readonly Config _config;
-        private long _samples;
-
         public Decoder(Config config)
         {
-            _config = config;
         }
 
         public static Config DefaultConfig() => new Config();
 
-        public void StartUtt() => _samples = 0;
+        public void StartUtt() { }
         public void EndUtt() { }
 
         /// <summary>
         /// Takes 16-bit samples and returns how many it took.
         /// </summary>
-        public int ProcessRaw(byte[] data, long size, bool noSearch, bool fullUtterance)
-        {
-            _samples += size / 2;
-            return (int)(size / 2);
-        }
+        public int ProcessRaw(byte[] data, long size, bool noSearch, bool fullUtterance) => (int)(size / 2);
 
         /// <summary>
         /// Without an acoustic model nothing is heard: no hypothesis.

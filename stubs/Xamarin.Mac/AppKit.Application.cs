@@ -196,7 +196,6 @@ namespace AppKit
         public NSAlertStyle AlertStyle { get; set; }
         public string MessageText { get; set; } = string.Empty;
         public string InformativeText { get; set; } = string.Empty;
-        public NSButton[] Buttons => _buttons.ToArray();
 
         internal static NSAlert Current => _open.LastOrDefault();
 
@@ -266,7 +265,6 @@ namespace AppKit
         public bool AllowsMultipleSelection { get; set; }
         public string[] AllowedFileTypes { get; set; } = new string[0];
         public NSUrl[] Urls { get; private set; } = new NSUrl[0];
-        public NSUrl Url => Urls.FirstOrDefault();
 
         public nint RunModal()
         {
@@ -353,17 +351,15 @@ namespace AppKit
     {
         private static readonly List<Tuple<NSObject, NSEventMask, LocalEventHandler>> _monitors = new List<Tuple<NSObject, NSEventMask, LocalEventHandler>>();
 
-        internal NSEvent(NSEventType type, ushort keyCode, string characters, NSWindow window)
+        internal NSEvent(NSEventType type, ushort keyCode, NSWindow window)
         {
             Type = type;
             KeyCode = keyCode;
-            Characters = characters;
             Window = window;
         }
 
         public NSEventType Type { get; private set; }
         public ushort KeyCode { get; private set; }
-        public string Characters { get; private set; }
         public NSWindow Window { get; private set; }
 
         public static NSObject AddLocalMonitorForEventsMatchingMask(NSEventMask mask, LocalEventHandler handler)

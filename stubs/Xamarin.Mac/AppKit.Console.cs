@@ -79,7 +79,7 @@ namespace AppKit
                     Type(window, words[2], control, Rest(3));
                     break;
                 case "key":
-                    NSEvent e = NSEvent.Dispatch(new NSEvent(NSEventType.KeyDown, ushort.Parse(words[2]), string.Empty, window));
+                    NSEvent e = NSEvent.Dispatch(new NSEvent(NSEventType.KeyDown, ushort.Parse(words[2]), window));
                     if (e != null)
                     {
                         window.KeyDown(e);
@@ -177,7 +177,7 @@ namespace AppKit
             foreach (char c in text)
             {
                 int code = KEYS.IndexOf(char.ToLowerInvariant(c));
-                if (NSEvent.Dispatch(new NSEvent(NSEventType.KeyDown, code < 0 ? ushort.MaxValue : (ushort)code, c.ToString(), window)) == null)
+                if (NSEvent.Dispatch(new NSEvent(NSEventType.KeyDown, code < 0 ? ushort.MaxValue : (ushort)code, window)) == null)
                 {
                     continue;
                 }

@@ -35,7 +35,10 @@ namespace AppKit
         public string Voice { get; private set; }
         public float Rate { get; set; } = 180;
         public float Volume { get; set; } = 1;
-        public bool IsSpeaking { get; private set; }
+        /// <summary>
+        /// Speaking takes no time here: it is printed at once.
+        /// </summary>
+        public bool IsSpeaking => false;
 
         public static NSDictionary AttributesForVoice(string voice)
         {
@@ -85,11 +88,6 @@ namespace AppKit
 
             File.WriteAllBytes(url.Path, aiff);
             return true;
-        }
-
-        public void StopSpeaking()
-        {
-            IsSpeaking = false;
         }
     }
 }

@@ -214,7 +214,6 @@ namespace AppKit
                     string image = (string)element.Attribute("image");
                     NSToolbarItem item = new NSToolbarItem
                     {
-                        Label = (string)element.Attribute("label"),
                         Image = image == null ? null : NSImage.ImageNamed(image) ?? NSImage.ImageNamed(image + ".png"),
                         Window = _window
                     };
@@ -256,9 +255,6 @@ namespace AppKit
                                 Hidden = (string)column.Attribute("hidden") == "YES"
                             });
                         }
-                        break;
-                    case NSProgressIndicator progress:
-                        progress.MaxValue = (double?)element.Attribute("maxValue") ?? 100;
                         break;
                 }
 

@@ -103,7 +103,6 @@ namespace AppKit
         public bool Enabled { get; set; } = true;
         public NSFont Font { get; set; }
         public NSCell Cell => new NSCell(this);
-        public double DoubleValue { get; set; }
 
         public virtual string StringValue
         {
@@ -209,18 +208,10 @@ namespace AppKit
 
         public event EventHandler SelectionChanged;
 
-        public nint Count => _items.Count;
         public nint SelectedIndex { get; private set; } = -1;
         internal IEnumerable<string> Items => _items.Select((i) => i.ToString());
 
         public void Add(NSObject item) => _items.Add(item);
-        public NSObject GetItemObject(nint index) => _items[(int)index];
-
-        public void RemoveAll()
-        {
-            _items.Clear();
-            SelectedIndex = -1;
-        }
 
         public void SelectItem(nint index)
         {
@@ -249,8 +240,6 @@ namespace AppKit
         public event EventHandler TextDidChange;
         public event EventHandler TextDidEndEditing;
 
-        public NSFont Font { get; set; }
-        public bool Editable { get; set; } = true;
         public NSRange SelectedRange { get; set; }
 
         public string Value
@@ -348,7 +337,6 @@ namespace AppKit
         }
 
         public double DoubleValue { get; set; }
-        public double MaxValue { get; set; } = 100;
         internal bool Animating { get; private set; }
 
         public void StartAnimation(NSObject sender) => Animating = true;
@@ -436,8 +424,6 @@ namespace AppKit
             SelectionDidChange?.Invoke(this, EventArgs.Empty);
         }
 
-        public void DeselectAll(NSObject sender) => SelectRow(-1, false);
-
         /// <summary>
         /// What a row shows in a column: the delegate's view, else the data source's value.
         /// </summary>
@@ -466,7 +452,6 @@ namespace AppKit
     {
         public event EventHandler Activated;
 
-        public string Label { get; set; }
         public NSImage Image { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Autovalidates { get; set; } = true;
@@ -600,7 +585,6 @@ namespace AppKit
         public bool IsVisible { get; private set; }
         public NSToolbar Toolbar { get; set; }
         public NSWindowController WindowController { get; internal set; }
-        public NSView ContentView => _contentViewController?.View;
 
         public NSViewController ContentViewController
         {
@@ -630,8 +614,6 @@ namespace AppKit
                 Print("shown");
             }
         }
-
-        public void OrderFront(NSObject sender) => MakeKeyAndOrderFront(sender);
 
         public void OrderOut(NSObject sender)
         {
@@ -672,11 +654,7 @@ namespace AppKit
 
         public NSWindow Window { get; internal set; }
 
-        public NSViewController ContentViewController
-        {
-            get => Window?.ContentViewController;
-            set => Window.ContentViewController = value;
-        }
+        public NSViewController ContentViewController => Window?.ContentViewController;
 
         public virtual void WindowDidLoad()
         {

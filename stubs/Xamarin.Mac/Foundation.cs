@@ -67,11 +67,6 @@ namespace Foundation
             MainLoop.Invoke(action);
         }
 
-        public void BeginInvokeOnMainThread(Action action)
-        {
-            MainLoop.Post(action);
-        }
-
         public static NSObject FromObject(object value)
         {
             switch (value)
@@ -103,8 +98,6 @@ namespace Foundation
         {
             _value = value ?? string.Empty;
         }
-
-        public nint Length => _value.Length;
 
         public static explicit operator NSString(string value) => new NSString(value);
         public static implicit operator string(NSString value) => value?._value;
@@ -149,7 +142,6 @@ namespace Foundation
         }
 
         public bool BoolValue => _value != 0;
-        public double DoubleValue => _value;
 
         public override string ToString() => _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
@@ -194,7 +186,6 @@ namespace Foundation
         public static NSUrl FromFilename(string path) => new NSUrl(new Uri(System.IO.Path.GetFullPath(path)).AbsoluteUri);
 
         public string Path => _uri.LocalPath;
-        public string AbsoluteString => _uri.AbsoluteUri;
     }
 
     public class NSNotification : NSObject

@@ -58,7 +58,7 @@ namespace ZALVAVIA.Tests
         }
 
         [Fact]
-        public void NewerRequestOfTheSameClientCancelsTheOlderOne()
+        public async Task NewerRequestOfTheSameClientCancelsTheOlderOne()
         {
             TestApp app = TestApp.Started;
             ManualResetEventSlim entered = new ManualResetEventSlim();
@@ -78,7 +78,7 @@ namespace ZALVAVIA.Tests
                 release.Set();
 
                 Assert.NotEmpty(newer.Predictions);
-                Assert.Empty(older.Result.Predictions);
+                Assert.Empty((await older).Predictions);
             }
             finally
             {
@@ -110,12 +110,14 @@ namespace ZALVAVIA.Tests
         }
 
         [Fact]
-        public void EditorGetsVerbCouplesAfterAPronounAndCapitalsWithoutAPreviousWord()
+        public void EditorGetsTheLastTypedTextsVerbCouplesAfterAPronounAndCapitalsWithoutAPreviousWord()
         {
             TestApp app = TestApp.Started;
             lock (app)
             {
                 app.Editor.PreviousWord = "je";
+                app.Editor.Type("m");
+                app.Editor.Type("ma");
                 app.Editor.Type("man");
                 Assert.Equal(new[] { "mange" }, app.Predictions.Next());
 

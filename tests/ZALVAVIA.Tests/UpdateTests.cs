@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Xunit;
 using ZALVAVIA.PhonoWriter.Shared;
 using ZALVAVIA.PhonoWriter.Shared.Database;
@@ -22,7 +23,7 @@ namespace ZALVAVIA.Tests
         }
 
         [Fact]
-        public void CheckReadsTheFeedVersionAndTellsItIsNewerOrThatTheFeedCantBeReached()
+        public async Task CheckReadsTheFeedVersionAndTellsWhetherItIsNewerOrThatTheFeedCantBeReached()
         {
             TestApp app = TestApp.Started;
             Configuration configuration = (Configuration)app.Configuration;
@@ -30,12 +31,17 @@ namespace ZALVAVIA.Tests
             try
             {
                 configuration.UpdateFeed = StandInFeed();
-                Assert.True(app.UpdateService.CheckForNewerVersion().Result);
+                Assert.True(await app.UpdateService.CheckForNewerVersion());
                 Assert.Equal(File.ReadAllText(new Uri(new Uri(StandInFeed()), "version").LocalPath).Trim(), app.UpdateService.OnlineVersion);
 
+                string older = Path.Combine(TestApp.Root, "older-feed");
+                Directory.CreateDirectory(older);
+                File.WriteAllText(Path.Combine(older, "version"), "0.9.5\n");
+                configuration.UpdateFeed = new Uri(older + "/").AbsoluteUri;
+                Assert.False(await app.UpdateService.CheckForNewerVersion());
+
                 configuration.UpdateFeed = new Uri(Path.Combine(TestApp.Root, "no-feed") + "/").AbsoluteUri;
-                AggregateException error = Assert.Throws<AggregateException>(() => app.UpdateService.CheckForNewerVersion().Result);
-                Assert.IsType<NoConnectionAvailableException>(error.InnerException);
+                await Assert.ThrowsAsync<NoConnectionAvailableException>(() => app.UpdateService.CheckForNewerVersion());
             }
             finally
             {

@@ -8,12 +8,14 @@ namespace ZALVAVIA.PhonoWriter.Shared.Predictions.Providers
 {
     /// <summary>
     /// Asks every provider off the interface's thread and raises PredictionsFound with their
-    /// predictions, unless a newer request was made meanwhile.
+    /// predictions. Requests reach the providers one at a time, in the order they were made; one
+    /// that a newer request superseded meanwhile is skipped.
     /// </summary>
     public class PredictionsProvidersManager
     {
         private Services.Log.Log _log;
         private Dictionary<string, PredictionsProvider> _providers = new Dictionary<string, PredictionsProvider>();
+        private Task _queue = Task.CompletedTask;
         private int _lastRequest;
 
         public event EventHandler<PredictionsFoundArgs> PredictionsFound;
@@ -45,26 +47,34 @@ namespace ZALVAVIA.PhonoWriter.Shared.Predictions.Providers
                 Relationship = relationship
             };
 
-            Task.Run(() =>
+            lock (_providers)
             {
-                try
+                _queue = _queue.ContinueWith((previous) =>
                 {
-                    List<string> predictions = new List<string>();
-                    foreach (PredictionsProvider provider in _providers.Values)
+                    if (id != _lastRequest)
                     {
-                        predictions.AddRange(provider.Request(request).Predictions);
+                        return;
                     }
 
-                    if (id == _lastRequest)
+                    try
                     {
-                        PredictionsFound?.Invoke(this, new PredictionsFoundArgs(input, predictions));
+                        List<string> predictions = new List<string>();
+                        foreach (PredictionsProvider provider in _providers.Values)
+                        {
+                            predictions.AddRange(provider.Request(request).Predictions);
+                        }
+
+                        if (id == _lastRequest)
+                        {
+                            PredictionsFound?.Invoke(this, new PredictionsFoundArgs(input, predictions));
+                        }
                     }
-                }
-                catch (Exception e)
-                {
-                    _log.Error("Request '{0}' failed : {1}", input, e);
-                }
-            });
+                    catch (Exception e)
+                    {
+                        _log.Error("Request '{0}' failed : {1}", input, e);
+                    }
+                }, TaskScheduler.Default);
+            }
         }
     }
 }
