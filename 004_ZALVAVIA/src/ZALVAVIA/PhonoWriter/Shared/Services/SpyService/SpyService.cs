@@ -115,11 +115,6 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services.SpyService
             CurrentApplicationChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        protected void OnMouseUp(object e)
-        {
-            MouseUp?.Invoke(this, e);
-        }
-
         protected void OnPunctuationFound()
         {
             PunctuationFound?.Invoke(this, EventArgs.Empty);
