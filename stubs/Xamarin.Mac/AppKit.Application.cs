@@ -4,8 +4,11 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
 using System.Threading;
 using Foundation;
 
@@ -109,9 +112,17 @@ namespace AppKit
 
         internal NSWindow ModalWindow => _sessions.Count > 0 ? _sessions.Peek().Window : null;
 
+        /// <summary>
+        /// A system framework's stand-in is the library beside the binaries that bears its name.
+        /// </summary>
         public static void Init()
         {
             SharedApplication = new NSApplication();
+            AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) =>
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, "lib" + Path.GetFileName(name) + ".so");
+                return name.StartsWith("/System/Library/Frameworks/") && File.Exists(path) ? NativeLibrary.Load(path) : IntPtr.Zero;
+            };
         }
 
         /// <summary>
@@ -345,7 +356,6 @@ namespace AppKit
     }
 
     public delegate NSEvent LocalEventHandler(NSEvent theEvent);
-    public delegate void GlobalEventHandler(NSEvent theEvent);
 
     public class NSEvent : NSObject
     {
@@ -368,11 +378,6 @@ namespace AppKit
             _monitors.Add(Tuple.Create(monitor, mask, handler));
             return monitor;
         }
-
-        /// <summary>
-        /// Never called: no other application sends events here.
-        /// </summary>
-        public static NSObject AddGlobalMonitorForEventsMatchingMask(NSEventMask mask, GlobalEventHandler handler) => new NSObject();
 
         public static void RemoveMonitor(NSObject monitor)
         {

@@ -1,7 +1,10 @@
 // Stands in for Xamarin.Mac on a machine without macOS: nfloat, and the CoreGraphics,
 // CoreAnimation and CoreFoundation types the project's files use.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using CoreFoundation;
+using Foundation;
 
 namespace System
 {
@@ -52,6 +55,46 @@ namespace CoreGraphics
         Session,
         AnnotatedSession
     }
+
+    public enum CGEventTapPlacement
+    {
+        HeadInsert,
+        TailAppend
+    }
+
+    public enum CGEventTapOptions
+    {
+        Default,
+        ListenOnly
+    }
+
+    public enum CGEventType
+    {
+        KeyDown = 10,
+        KeyUp = 11
+    }
+
+    [Flags]
+    public enum CGEventMask : ulong
+    {
+        KeyDown = 1 << 10,
+        KeyUp = 1 << 11
+    }
+
+    public class CGEvent
+    {
+        public delegate IntPtr CGEventTapCallback(IntPtr tapProxyEvent, CGEventType eventType, IntPtr eventRef, IntPtr userInfo);
+
+        /// <summary>
+        /// The tap is made, and never called: no other application sends keys here.
+        /// </summary>
+        public static CFMachPort CreateTap(CGEventTapLocation location, CGEventTapPlacement place, CGEventTapOptions options, CGEventMask mask, CGEventTapCallback cback, IntPtr data) => new CFMachPort();
+
+        public static void TapEnable(CFMachPort machPort)
+        {
+            machPort.IsEnabled = true;
+        }
+    }
 }
 
 namespace CoreAnimation
@@ -82,6 +125,41 @@ namespace CoreFoundation
         public static explicit operator string(CFString value) => value._value;
 
         public override string ToString() => _value;
+    }
+
+    public class CFMachPort : NSObject
+    {
+        internal bool IsEnabled { get; set; }
+
+        public CFRunLoopSource CreateRunLoopSource() => new CFRunLoopSource();
+
+        public void Invalidate()
+        {
+            IsEnabled = false;
+        }
+    }
+
+    public class CFRunLoopSource : NSObject
+    {
+    }
+
+    public class CFRunLoop
+    {
+        private readonly HashSet<Tuple<CFRunLoopSource, NSString>> _sources = new HashSet<Tuple<CFRunLoopSource, NSString>>();
+
+        public static CFRunLoop Main { get; } = new CFRunLoop();
+
+        public static NSString ModeCommon { get; } = new NSString("kCFRunLoopCommonModes");
+
+        public void AddSource(CFRunLoopSource source, NSString mode)
+        {
+            _sources.Add(Tuple.Create(source, mode));
+        }
+
+        public void RemoveSource(CFRunLoopSource source, NSString mode)
+        {
+            _sources.Remove(Tuple.Create(source, mode));
+        }
     }
 
     public struct CFRange

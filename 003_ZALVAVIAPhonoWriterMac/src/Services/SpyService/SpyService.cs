@@ -1,5 +1,7 @@
 using System;
 using AppKit;
+using CoreFoundation;
+using CoreGraphics;
 using Foundation;
 using ZALVAVIA.PhonoWriter.Shared.Classes;
 using ZALVAVIA.PhonoWriter.Shared.Services.SpyService;
@@ -8,14 +10,17 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
 {
     /// <summary>
     /// Follows the other applications: the active one through NSWorkspace, their keys through a
-    /// global monitor, the focused text and its replacement through the accessibility API.
+    /// keyboard event tap, the focused text and its replacement through the accessibility API.
     /// </summary>
     public class SpyService : ZALVAVIA.PhonoWriter.Shared.Services.SpyService.SpyService
     {
         #region Fields
+        private const int KeyboardEventKeycode = 9;
+
         private readonly ISpyProcess _process = new Default();
         private NSObject _activationObserver;
-        private NSObject _keyMonitor;
+        private CFMachPort _tap;
+        private CFRunLoopSource _tapSource;
         private NSRunningApplication _lastApplication;
         private IntPtr _element = IntPtr.Zero;
         #endregion
@@ -52,6 +57,8 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         /// </summary>
         protected override void OnStart(bool limited)
         {
+            AXAPI.IsProcessTrustedWithOptions();
+
             _activationObserver = NSWorkspace.Notifications.ObserveDidActivateApplication((sender, e) =>
             {
                 CurrentProcessIsPhonoWriter = e.Application.ProcessIdentifier == NSRunningApplication.CurrentApplication.ProcessIdentifier;
@@ -65,16 +72,24 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
 
             if (!limited)
             {
-                _keyMonitor = NSEvent.AddGlobalMonitorForEventsMatchingMask(NSEventMask.KeyDown | NSEventMask.KeyUp, KeyOfOtherApplication);
+                // Without the accessibility trust, macOS makes no tap.
+                _tap = CGEvent.CreateTap(CGEventTapLocation.Session, CGEventTapPlacement.HeadInsert, CGEventTapOptions.Default, CGEventMask.KeyDown | CGEventMask.KeyUp, KeyOfOtherApplication, IntPtr.Zero);
+                if (_tap != null)
+                {
+                    _tapSource = _tap.CreateRunLoopSource();
+                    CFRunLoop.Main.AddSource(_tapSource, CFRunLoop.ModeCommon);
+                    CGEvent.TapEnable(_tap);
+                }
             }
         }
 
         public override void Stop()
         {
-            if (_keyMonitor != null)
+            if (_tap != null)
             {
-                NSEvent.RemoveMonitor(_keyMonitor);
-                _keyMonitor = null;
+                CFRunLoop.Main.RemoveSource(_tapSource, CFRunLoop.ModeCommon);
+                _tap.Invalidate();
+                _tap = null;
             }
 
             _activationObserver?.Dispose();
@@ -83,28 +98,36 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
 
         #region Events
         /// <summary>
-        /// A key typed in another application: after it, the focused text is read.
+        /// A key typed in another application, before that application gets it: a blocked key is
+        /// withheld, as it drives the predictions; after a key up, the focused text is read.
         /// </summary>
-        private void KeyOfOtherApplication(NSEvent e)
+        private IntPtr KeyOfOtherApplication(IntPtr proxy, CGEventType type, IntPtr eventRef, IntPtr userInfo)
         {
-            if (e.Type == NSEventType.KeyUp)
+            if (CurrentProcessIsPhonoWriter)
             {
-                OnKeyUp(e.KeyCode);
-                return;
+                return eventRef;
             }
 
-            OnKeyDown(e.KeyCode);
-            _process.KeyDown(e);
-            if (IsPaused || IsBlocked(e.KeyCode))
+            int keyCode = (int)AXAPI.CGEventGetIntegerValueField(eventRef, KeyboardEventKeycode);
+            if (type == CGEventType.KeyDown)
             {
-                return;
+                OnKeyDown(keyCode);
+                _process.KeyDown(eventRef);
+            }
+            else
+            {
+                OnKeyUp(keyCode);
+                if (!IsPaused && !IsBlocked(keyCode))
+                {
+                    _element = AXAPI.GetAttributePtr(AXAPI.AXUIElementCreateSystemWide(), (string)AXAPI.AXAttributes.AXFocusedUIElement);
+                    string text = AXAPI.GetStringAttribute(_element, (string)AXAPI.AXAttributes.AXValue);
+                    int caret = (int)AXAPI.GetRangeAttribute(_element, (string)AXAPI.AXAttributes.AXSelectedTextRange).Location;
+
+                    TextUtils.Find(text, Math.Min(caret, text.Length), OnPunctuationFound, OnSeparatorFound, (word) => OnTextFound(word, FetchTypeEnum.Typing));
+                }
             }
 
-            _element = AXAPI.GetAttributePtr(AXAPI.AXUIElementCreateSystemWide(), (string)AXAPI.AXAttributes.AXFocusedUIElement);
-            string text = AXAPI.GetStringAttribute(_element, (string)AXAPI.AXAttributes.AXValue);
-            int caret = (int)AXAPI.GetRangeAttribute(_element, (string)AXAPI.AXAttributes.AXSelectedTextRange).Location;
-
-            TextUtils.Find(text, Math.Min(caret, text.Length), OnPunctuationFound, OnSeparatorFound, (word) => OnTextFound(word, FetchTypeEnum.Typing));
+            return IsBlocked(keyCode) ? IntPtr.Zero : eventRef;
         }
         #endregion
     }
