@@ -98,8 +98,9 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
 
         #region Events
         /// <summary>
-        /// A key typed in another application, before that application gets it: a blocked key is
-        /// withheld, as it drives the predictions; after a key up, the focused text is read.
+        /// A key typed in another application, before that application gets it: a key blocked when
+        /// it comes is withheld, as it drives the predictions; after any other key up, the focused
+        /// text is read.
         /// </summary>
         private IntPtr KeyOfOtherApplication(IntPtr proxy, CGEventType type, IntPtr eventRef, IntPtr userInfo)
         {
@@ -109,6 +110,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
             }
 
             int keyCode = (int)AXAPI.CGEventGetIntegerValueField(eventRef, KeyboardEventKeycode);
+            bool blocked = IsBlocked(keyCode);
             if (type == CGEventType.KeyDown)
             {
                 OnKeyDown(keyCode);
@@ -117,7 +119,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
             else
             {
                 OnKeyUp(keyCode);
-                if (!IsPaused && !IsBlocked(keyCode))
+                if (!IsPaused && !blocked)
                 {
                     _element = AXAPI.GetAttributePtr(AXAPI.AXUIElementCreateSystemWide(), (string)AXAPI.AXAttributes.AXFocusedUIElement);
                     string text = AXAPI.GetStringAttribute(_element, (string)AXAPI.AXAttributes.AXValue);
@@ -127,7 +129,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
                 }
             }
 
-            return IsBlocked(keyCode) ? IntPtr.Zero : eventRef;
+            return blocked ? IntPtr.Zero : eventRef;
         }
         #endregion
     }
