@@ -92,11 +92,11 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
         public List<Result> Process(byte[] data, string text)
         {
             /** Switcher les bytes liés à l'endianness */
-            byte[] dataSwapped = new byte[data.Length * 2];
+            byte[] dataSwapped = new byte[data.Length];
             for (int i = 0; i < data.Length - 1; i += 2)
             {
-                dataSwapped[i * 2] = data[i + 1];
-                dataSwapped[i * 2 + 1] = data[i + 0];
+                dataSwapped[i] = data[i + 1];
+                dataSwapped[i + 1] = data[i + 0];
             }
 
             /** Enrober le son */
@@ -108,9 +108,11 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
             {
                 foreach (var d in _decodersPool)
                 {
-                    if (d.Ready)
+                    // Decode gives null when another thread took the decoder first.
+                    var results = d.Ready ? d.Decode(payload, text) : null;
+                    if (results != null)
                     {
-                        return d.Decode(payload, text);
+                        return results;
                     }
                 }
             }
@@ -144,12 +146,15 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
 
         public List<Result> Decode(byte[] data, string text)
         {
-            if (!_ready) return null;
+            lock (_decoder)
+            {
+                if (!_ready) return null;
+                _ready = false;
+            }
 
             var results = new List<Result>();
             try
             {
-                _ready = false;
                 Console.WriteLine("DecoderWrapper : started for '{0}' (data is {1} long)", text, data.Length);
 
                 /** Traiter le son */
@@ -176,7 +181,7 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
                     foreach (Pocketsphinx.NBest best in _decoder.Nbest())
                     {
                         /** Déjà existant */
-                        if (results.Count(x => x.text == best.Hypstr) > 0) continue;
+                        if (results.Count(x => x.text == Clean(best.Hypstr)) > 0) continue;
 
                         r = new Result();
                         r.text = Clean(best.Hypstr);
@@ -191,7 +196,11 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
                     }
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                Console.WriteLine("DecoderWrapper : failed for '{0}' ({1})", text, e.Message);
+                results.Clear();
+            }
             finally
             {
                 _ready = true;
