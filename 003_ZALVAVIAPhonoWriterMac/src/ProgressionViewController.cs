@@ -12,9 +12,8 @@ namespace ZALVAVIA.PhonoWriter.Mac
             set
             {
                 TextField.StringValue = value;
-                // Layout is asked for at once, so a change during a long main-thread task is drawn
-                // right away.
-                TextField.Layout();
+                // Drawn at once, so a change during a long main-thread task is shown right away.
+                TextField.Display();
             }
         }
 
@@ -24,7 +23,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
             set
             {
                 ProgressIndicator.DoubleValue = value;
-                ProgressIndicator.Layout();
+                ProgressIndicator.Display();
             }
         }
 

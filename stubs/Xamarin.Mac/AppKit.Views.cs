@@ -77,7 +77,10 @@ namespace AppKit
         public virtual bool AcceptsFirstMouse(NSEvent theEvent) => true;
         public virtual bool ShouldDelayWindowOrderingForEvent(NSEvent theEvent) => false;
 
-        public void Layout()
+        /// <summary>
+        /// Nothing is drawn here: the console shows a control's state when it is dumped.
+        /// </summary>
+        public void Display()
         {
         }
     }

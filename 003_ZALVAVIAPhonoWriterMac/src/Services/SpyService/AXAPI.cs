@@ -87,7 +87,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
             public static readonly CFString AXRoleDescription = (CFString)"AXRoleDescription";
             public static readonly CFString AXSelectedText = (CFString)"AXSelectedText";
             public static readonly CFString AXSelectedTextRange = (CFString)"AXSelectedTextRange";
-            public static readonly CFString AXSubRole = (CFString)"AXSubRole";
+            public static readonly CFString AXSubrole = (CFString)"AXSubrole";
             public static readonly CFString AXTitle = (CFString)"AXTitle";
             public static readonly CFString AXValue = (CFString)"AXValue";
         }
@@ -175,7 +175,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         /// <summary>
         /// stringLength is a count of UTF-16 units, not bytes.
         /// </summary>
-        [DllImport(CoreGraphics, EntryPoint = "CGEventKeyboardSetUnicodeString")]
+        [DllImport(CoreGraphics, EntryPoint = "CGEventKeyboardSetUnicodeString", CharSet = CharSet.Unicode)]
         public static extern void CGEventKeyboardSetUnicodeString(IntPtr theEvent, int stringLength, string unicodeString);
 
         /// <summary>
@@ -194,7 +194,9 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         /// </summary>
         public static void GetUIElementsFromPID(int pid)
         {
-            GetUIElementChildren(AXUIElementCreateApplication(pid));
+            var application = AXUIElementCreateApplication(pid);
+            GetUIElementChildren(application);
+            CFRelease(application);
         }
 
         /// <summary>
@@ -228,8 +230,9 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
 
                     var names = NSArray.ArrayFromHandle<NSObject>(ptr2);
 
-                    // An element whose attribute names cannot be read yields a null array here.
-                    foreach (var nameObject in names)
+                    // An element whose attribute names cannot be read yields a null array here, and
+                    // no names are written.
+                    foreach (var nameObject in names ?? new NSObject[0])
                     {
                         Console.Write(Environment.NewLine + nameObject.Description);
 
@@ -239,7 +242,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
                             case "AXIdentifier":
                             case "AXHelp":
                             case "AXRole":
-                            case "AXSubRole":
+                            case "AXSubrole":
                             case "AXRoleDescription":
                             case "AXValue":
                                 Console.Write(" : " + GetStringAttribute(child, nameObject.Description));
@@ -267,10 +270,15 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
                     if (children.Length != 0)
                         GetUIElementChildren(child);
 
-                    CFRelease(child);
+                    // The child is only read from the array, so the array's copies are released,
+                    // not the child.
+                    if (ptr2 != IntPtr.Zero)
+                        CFRelease(ptr2);
 
                     index++;
                 }
+
+                CFRelease(ptr);
             }
         }
 
@@ -297,7 +305,8 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         /// </summary>
         public static bool GetBoolAttribute(IntPtr axUIElementPtr, string attributeName)
         {
-            var ptr = NSValue.ValueFromPointer(GetAttributePtr(axUIElementPtr, attributeName));
+            var attribute = GetAttributePtr(axUIElementPtr, attributeName);
+            var ptr = NSValue.ValueFromPointer(attribute);
 
             if (ptr == null)
                 return false;
@@ -309,6 +318,9 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
                 value = ((NSNumber)ptr.NonretainedObjectValue).BoolValue;
             }
             catch { }
+
+            if (attribute != IntPtr.Zero)
+                CFRelease(attribute);
 
             return value;
         }
@@ -324,7 +336,8 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
             var cfRange = new CGRect(0, 0, 0, 0);
 
             AXValueGetValue(ptr, AXValueTypes.CGRectType, ref cfRange);
-            AXValueCreate(AXValueTypes.CGRectType, ref cfRange);
+            if (ptr != IntPtr.Zero)
+                CFRelease(ptr);
 
             return cfRange;
         }
@@ -339,7 +352,8 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
             var cfRange = new CFRange();
 
             AXValueGetValue(ptr, AXValueTypes.CFRangeType, ref cfRange);
-            AXValueCreate(AXValueTypes.CFRangeType, ref cfRange);
+            if (ptr != IntPtr.Zero)
+                CFRelease(ptr);
 
             return cfRange;
         }
@@ -350,12 +364,16 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         /// </summary>
         public static string GetStringAttribute(IntPtr axUIElementPtr, string attributeName)
         {
-            var ptr = NSValue.ValueFromPointer(GetAttributePtr(axUIElementPtr, attributeName));
+            var attribute = GetAttributePtr(axUIElementPtr, attributeName);
+            var ptr = NSValue.ValueFromPointer(attribute);
 
             if (ptr == null || ptr.NonretainedObjectValue == null)
                 return string.Empty;
 
-            return ptr.NonretainedObjectValue.Description;
+            var text = ptr.NonretainedObjectValue.Description;
+            CFRelease(attribute);
+
+            return text;
         }
 
         #endregion
@@ -373,6 +391,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
             var ptr = AXValueCreate(AXValueTypes.CFRangeType, ref input);
 
             AXUIElementSetAttributeValue(axUIElementPtr, new CFString(attributeName).Handle, ptr);
+            CFRelease(ptr);
         }
 
         /// <summary>
