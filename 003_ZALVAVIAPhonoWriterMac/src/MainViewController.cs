@@ -19,6 +19,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
 
         #region Events
         public new event EventHandler<int> KeyDown;
+        public new event EventHandler<int> KeyUp;
         public event EventHandler<TextFoundArgs> TextFound;
         public event EventHandler<SeparatorFoundArgs> SeparatorFound;
         public event EventHandler PunctuationFound;
@@ -66,10 +67,16 @@ namespace ZALVAVIA.PhonoWriter.Mac
 
             // Every key of the editor is passed on; a blocked key drives the predictions and
             // doesn't reach the text.
-            _keyMonitor = NSEvent.AddLocalMonitorForEventsMatchingMask(NSEventMask.KeyDown, (NSEvent e) =>
+            _keyMonitor = NSEvent.AddLocalMonitorForEventsMatchingMask(NSEventMask.KeyDown | NSEventMask.KeyUp, (NSEvent e) =>
             {
                 if (e.Window != View.Window)
                 {
+                    return e;
+                }
+
+                if (e.Type == NSEventType.KeyUp)
+                {
+                    KeyUp?.Invoke(this, e.KeyCode);
                     return e;
                 }
 

@@ -24,6 +24,12 @@ namespace ZALVAVIA.PhonoWriter.Mac
             remove { View.KeyDown -= value; }
         }
 
+        event EventHandler<int> IMainWindow.KeyUp
+        {
+            add { View.KeyUp += value; }
+            remove { View.KeyUp -= value; }
+        }
+
         event EventHandler<TextFoundArgs> ITextProvider.TextFound
         {
             add { View.TextFound += value; }

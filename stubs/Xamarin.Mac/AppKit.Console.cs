@@ -84,6 +84,7 @@ namespace AppKit
                     {
                         window.KeyDown(e);
                     }
+                    NSEvent.Dispatch(new NSEvent(NSEventType.KeyUp, ushort.Parse(words[2]), window));
                     break;
                 case "click":
                     Click(words[2], control, words.Length > 3 ? int.Parse(words[3]) : -1);

@@ -126,6 +126,13 @@ namespace ZALVAVIA.Tests
                 List<string> capitals = app.Predictions.Next();
                 Assert.Contains("Maison", capitals);
                 Assert.All(capitals, (p) => Assert.True(char.IsUpper(p[0])));
+
+                // A held F1 repeats its key down; the prediction is applied once, at the key up.
+                int applied = app.Editor.Applied.Count;
+                app.Editor.Press(122);
+                app.Editor.Press(122);
+                app.Editor.Release(122);
+                Assert.Equal(new[] { capitals[0] }, app.Editor.Applied.Skip(applied));
             }
         }
 

@@ -176,6 +176,7 @@ namespace ZALVAVIA.Tests
     internal class TestMainWindow : IMainWindow
     {
         public event EventHandler<int> KeyDown;
+        public event EventHandler<int> KeyUp;
         public event EventHandler<TextFoundArgs> TextFound;
         public event EventHandler<SeparatorFoundArgs> SeparatorFound;
         public event EventHandler PunctuationFound;
@@ -186,6 +187,7 @@ namespace ZALVAVIA.Tests
         public void Type(string word) => TextFound?.Invoke(this, new TextFoundArgs(word, FetchTypeEnum.Typing));
         public void Space() => SeparatorFound?.Invoke(this, new SeparatorFoundArgs(PreviousWord));
         public void Press(int key) => KeyDown?.Invoke(this, key);
+        public void Release(int key) => KeyUp?.Invoke(this, key);
 
         public void Apply(string input, string prediction) => Applied.Add(prediction);
         public void Activate() { }

@@ -359,7 +359,7 @@ namespace ZALVAVIA.PhonoWriter.Shared
             this.Configuration.ConfigurationChanged += this.Configuration_Changed;
 
             this.MainWindow.KeyDown += this.ITextProvider_KeyDown;
-            this.MainWindow.KeyDown += this.ITextProvider_KeyUp;
+            this.MainWindow.KeyUp += this.ITextProvider_KeyUp;
 
             this.PredictionsWindow.PredictionSelected += this.PredictionsWindow_PredictionSelected;
             this.PredictionsWindow.SelectionDidChange += this.PredictionsWindow_SelectionChanged;

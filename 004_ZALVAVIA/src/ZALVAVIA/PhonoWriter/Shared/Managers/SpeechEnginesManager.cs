@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
 using System.IO;
 
 using ZALVAVIA.PhonoWriter.SpeechEngines;
@@ -104,6 +105,11 @@ namespace ZALVAVIA.PhonoWriter.Shared.Managers
                     engine.Dispose();
                 }
             }
+
+            // The container doesn't dispose the catalog it was given.
+            ComposablePartCatalog catalog = _container.Catalog;
+            _container.Dispose();
+            catalog.Dispose();
         }
 
         /// <summary>

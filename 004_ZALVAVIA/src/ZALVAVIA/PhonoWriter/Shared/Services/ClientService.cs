@@ -17,6 +17,7 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
         private StreamWriter _streamWriter;
         private Serializer _requestSerializer;
         private Serializer _responseSerializer;
+        private Task _reading;
 
         public bool Connected { get { return _connected; } }
 
@@ -50,13 +51,22 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
 
             SerializeAndSend(request);
             
-
-            Task.Run(() => 
+            // The server answers only the latest of close requests, so one task reads all the
+            // answers, each as it comes, until the server closes the connection.
+            lock (_streamReader)
             {
-                PredictionsResponse response = WaitAndDeserialize();
-
-                PredictionsFound?.Invoke(this, response);
-            });
+                if (_reading == null)
+                {
+                    _reading = Task.Run(() => 
+                    {
+                        string json;
+                        while ((json = _streamReader.ReadLine()) != null)
+                        {
+                            PredictionsFound?.Invoke(this, (PredictionsResponse)_responseSerializer.Deserialize(json));
+                        }
+                    });
+                }
+            }
         }
 
         public PredictionsResponse Request(PredictionsRequest request)

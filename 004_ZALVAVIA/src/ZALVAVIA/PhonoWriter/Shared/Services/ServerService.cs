@@ -1,7 +1,7 @@
 using ZALVAVIA.PhonoWriter.Shared.Predictions;
 using ZALVAVIA.PhonoWriter.Shared.Services.Log;
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -20,12 +20,13 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
         private Serializer _requestSerializer;
         private Serializer _responseSerializer;
         private PredictionsService _predictionsService;
-        private Dictionary<int, int> _requestsByClient;
+        private ConcurrentDictionary<int, int> _requestsByClient;
 
         public int MaxIncompleteRequests;
         public int MinTimeBetweenRequests;
         private long mean;
         private long preds = 1;
+        private readonly object _meanLock = new object();
 
         public ServerService(LogService logService, PredictionsService predictionService, IPAddress address,
             int port, int maxIncompleteRequests, int minTimeBetweenRequests)
@@ -40,23 +41,31 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
             _requestSerializer = new Serializer(typeof(PredictionsRequest));
             _responseSerializer = new Serializer(typeof(PredictionsResponse));
             _predictionsService = predictionService;
-            _requestsByClient = new Dictionary<int, int>();
+            _requestsByClient = new ConcurrentDictionary<int, int>();
         }
 
         private void HandleClient(object obj)
         {
             int thread = Thread.CurrentThread.ManagedThreadId;
-            Stopwatch sw = new Stopwatch();
             TcpClient client = (TcpClient)obj;
             StreamWriter _streamWriter = new StreamWriter(client.GetStream(), Encoding.UTF8);
             StreamReader _streamReader = new StreamReader(client.GetStream(), Encoding.UTF8);
-            string data = null;
+            Task pending = Task.CompletedTask;
 
-            _requestsByClient.Add(thread, 0);
+            _requestsByClient.TryAdd(thread, 0);
 
             while (client.GetStream().CanRead)
             {
-                data = _streamReader.ReadLine();
+                string data;
+                try
+                {
+                    data = _streamReader.ReadLine();
+                }
+                catch (IOException e)
+                {
+                    _log.Warn("Client #{0} was lost : {1}", thread, e.Message);
+                    break;
+                }
                 if (data == null) break;
                 
                 if(_requestsByClient[thread] <= MaxIncompleteRequests)
@@ -64,35 +73,53 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
                     int task = ++_requestsByClient[thread];
                     _log.Info("Client #{0} sent : '{1}' ({2}/{3})", thread, data, task, _requestsByClient[thread]);
 
-                    Task.Run(() => 
+                    pending = Task.Run(() => 
                     {
                         if (MinTimeBetweenRequests >= 20) Thread.Sleep(MinTimeBetweenRequests);
                         if(task == _requestsByClient[thread])
                         {
-                            PredictionsRequest request = (PredictionsRequest)_requestSerializer.Deserialize(data);
+                            // A request that fails is answered with no predictions, so the client
+                            // doesn't wait for ever.
+                            PredictionsResponse response = new PredictionsResponse();
+                            try
+                            {
+                                PredictionsRequest request = (PredictionsRequest)_requestSerializer.Deserialize(data);
 
-                            sw.Restart();
+                                Stopwatch sw = Stopwatch.StartNew();
 
-                            PredictionsResponse response = _predictionsService.Request(thread, request);
+                                response = _predictionsService.Request(thread, request);
 
-                            sw.Stop();
+                                sw.Stop();
 
-                            mean = (mean * (preds - 1) + sw.ElapsedMilliseconds) / preds;
-                            ++preds;
-                            Console.WriteLine("Prediction time : {0}ms (mean : {1}ms)", sw.ElapsedMilliseconds, mean);
+                                lock (_meanLock)
+                                {
+                                    mean = (mean * (preds - 1) + sw.ElapsedMilliseconds) / preds;
+                                    ++preds;
+                                    Console.WriteLine("Prediction time : {0}ms (mean : {1}ms)", sw.ElapsedMilliseconds, mean);
+                                }
 
-                            _log.Info("{0} predictions found for client #{1} (asked for '{2}')", response.Predictions.Count, thread, request.Text);
+                                _log.Info("{0} predictions found for client #{1} (asked for '{2}')", response.Predictions.Count, thread, request.Text);
+                            }
+                            catch (Exception e)
+                            {
+                                _log.Error("Request '{0}' of client #{1} failed : {2}", data, thread, e.Message);
+                            }
 
                             string json = _responseSerializer.Serialize(response);
                             _streamWriter.WriteLine(json);
                             _streamWriter.Flush();
-                            _requestsByClient[thread] = 0;
+                            // Unless a newer request came meanwhile, which is then still answered.
+                            _requestsByClient.TryUpdate(thread, 0, task);
                         }
                     });
                 }
             }
 
-            _requestsByClient.Remove(thread);
+            // The last request is still answered when the client has only stopped sending; a
+            // failed answer doesn't end this thread.
+            Task.WhenAny(pending).Wait();
+
+            _requestsByClient.TryRemove(thread, out _);
             client.Close();
         }
 
@@ -101,7 +128,16 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
             _log.Info("Waiting for clients...");
             while (_running)
             {
-                TcpClient client = _server.AcceptTcpClient();
+                TcpClient client;
+                try
+                {
+                    client = _server.AcceptTcpClient();
+                }
+                catch (SocketException) when (!_running)
+                {
+                    // Stop ended the wait.
+                    break;
+                }
                 Thread thread = new Thread(HandleClient);
                 thread.Start(client);
 

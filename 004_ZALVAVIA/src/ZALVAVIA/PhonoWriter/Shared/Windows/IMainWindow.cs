@@ -1,3 +1,4 @@
+using System;
 using ZALVAVIA.PhonoWriter.Shared.Classes;
 
 namespace ZALVAVIA.PhonoWriter.Shared.Windows
@@ -7,5 +8,6 @@ namespace ZALVAVIA.PhonoWriter.Shared.Windows
     /// </summary>
     public interface IMainWindow : IWindow, ITextProvider
     {
+        event EventHandler<int> KeyUp;
     }
 }
