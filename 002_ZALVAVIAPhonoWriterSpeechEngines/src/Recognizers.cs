@@ -108,8 +108,8 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
             {
                 foreach (var d in _decodersPool)
                 {
-                    // Decode gives null when another thread took the decoder first.
-                    var results = d.Ready ? d.Decode(payload, text) : null;
+                    // Decode gives null while the decoder is busy.
+                    var results = d.Decode(payload, text);
                     if (results != null)
                     {
                         return results;
