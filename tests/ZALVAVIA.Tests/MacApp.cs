@@ -64,7 +64,7 @@ namespace ZALVAVIA.Tests
         public MacApp Start()
         {
             string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Root, "003_ZALVAVIAPhonoWriterMac", "bin", configuration, "net10.0", "PhonoWriter"))
+            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Root, "ZALVAVIA.PhonoWriter.Mac", "bin", configuration, "net10.0", "PhonoWriter"))
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,

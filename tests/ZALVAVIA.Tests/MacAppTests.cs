@@ -196,7 +196,7 @@ namespace ZALVAVIA.Tests
         [Fact]
         public void WordsManagementEditsSearchesAddsRemovesAndPicturesWords()
         {
-            string picture = Path.Combine(MacApp.Root, "004_ZALVAVIA", "Resources", "Images", "1.png");
+            string picture = Path.Combine(MacApp.Root, "ZALVAVIA", "Resources", "Images", "1.png");
             using (MacApp app = new MacApp().StartInDemo())
             {
                 app.Send("menu showWordsManagement:", "set WordsManagerWindow SearchTextField mais");
