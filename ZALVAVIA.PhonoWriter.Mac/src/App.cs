@@ -139,8 +139,8 @@ namespace ZALVAVIA.PhonoWriter.Mac
 
             alert.AddButton(NSBundle.MainBundle.GetLocalizedString("Yes"));
             alert.AddButton(NSBundle.MainBundle.GetLocalizedString("No"));
-            // 1000 is the response of the first added button, here "Yes".
-            return alert.RunSheetModal(null) == 1000;
+            // The first added button, here "Yes".
+            return alert.RunSheetModal(null) == (int)NSAlertButtonReturn.First;
         }
         protected override void AlertUpdateDownloadError()
         {
@@ -217,13 +217,13 @@ namespace ZALVAVIA.PhonoWriter.Mac
             // lines throw.
             AboutWindowController = _storyboard.InstantiateControllerWithIdentifier("AboutWindow") as AboutWindowController;
 
-            MainWindow = MainWindowController as IMainWindow;
-            PredictionsWindow = PredictionsWindowController as IPredictionsWindow;
-            WordsManagementWindow = WordsManagerWindowController as IWindow;
-            ConfigurationWindow = ConfigurationWindowController as IWindow;
-            TextLearningWindow = TextLearnerWindowController as IWindow;
-            DemoWindow = DemoWindowController as IDemoWindow;
-            AboutWindow = AboutWindowController as IWindow;
+            MainWindow = MainWindowController;
+            PredictionsWindow = PredictionsWindowController;
+            WordsManagementWindow = WordsManagerWindowController;
+            ConfigurationWindow = ConfigurationWindowController;
+            TextLearningWindow = TextLearnerWindowController;
+            DemoWindow = DemoWindowController;
+            AboutWindow = AboutWindowController;
         }
 
         protected override void LoadConfiguration()
@@ -241,7 +241,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
                 LicenseWindowController = _storyboard.InstantiateControllerWithIdentifier("LicenseWindow") as LicenseWindowController;
             }
             #endregion
-            LicenseWindow = LicenseWindowController as IWindow;
+            LicenseWindow = LicenseWindowController;
         }
         protected override void LoadProgressionWindow()
         {
@@ -249,7 +249,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
             {
                 ProgressionWindowController = _storyboard.InstantiateControllerWithIdentifier("ProgressionWindow") as ProgressionWindowController;
             }
-            ProgressionWindow = ProgressionWindowController as IProgressionWindow;
+            ProgressionWindow = ProgressionWindowController;
         }
         protected override void OnCrash()
         {

@@ -42,8 +42,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
         /// </summary>
         public override void MouseDown(NSEvent theEvent)
         {
-            var app = NSApplication.SharedApplication;
-            app.PreventWindowOrdering();
+            NSApplication.SharedApplication.PreventWindowOrdering();
         }
         #endregion
     }

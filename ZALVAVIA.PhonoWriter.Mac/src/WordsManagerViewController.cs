@@ -149,9 +149,9 @@ namespace ZALVAVIA.PhonoWriter.Mac
             TableView.WordUpdated += TableView_WordUpdated;
             TableView.WrongFormat += TableView_WrongFormat;
 
-            (TableView.TableColumns()[0] as NSTableColumn).Title = NSBundle.MainBundle.GetLocalizedString("Word");
-            (TableView.TableColumns()[1] as NSTableColumn).Title = NSBundle.MainBundle.GetLocalizedString("Balancing");
-            (TableView.TableColumns()[2] as NSTableColumn).Title = NSBundle.MainBundle.GetLocalizedString("Correction");
+            TableView.TableColumns()[0].Title = NSBundle.MainBundle.GetLocalizedString("Word");
+            TableView.TableColumns()[1].Title = NSBundle.MainBundle.GetLocalizedString("Balancing");
+            TableView.TableColumns()[2].Title = NSBundle.MainBundle.GetLocalizedString("Correction");
 
             DefinitionTextView.TextDidBeginEditing += (sender, e) =>
             {
@@ -332,7 +332,7 @@ namespace ZALVAVIA.PhonoWriter.Mac
             alert.AddButton(NSBundle.MainBundle.GetLocalizedString("Cancel"));
 
             // OK is added first, so only the first button confirms removal.
-            if (alert.RunModal() == ((int)NSAlertButtonReturn.First))
+            if (alert.RunModal() == (int)NSAlertButtonReturn.First)
             {
                 UpdatePicture(null);
                 UpdateDefinition(null);

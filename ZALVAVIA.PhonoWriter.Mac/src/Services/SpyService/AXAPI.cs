@@ -124,7 +124,7 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         public static extern IntPtr AXUIElementCopyAttributeValue(IntPtr element, IntPtr attribute, ref IntPtr pointer);
 
         [DllImport(ApplicationServices, EntryPoint = "AXUIElementCopyAttributeValues")]
-        public static extern IntPtr AXUIElementCopyAttributeValues(IntPtr element, IntPtr attribute, int index, int MaxValues, ref IntPtr pointer);
+        public static extern IntPtr AXUIElementCopyAttributeValues(IntPtr element, IntPtr attribute, int index, int maxValues, ref IntPtr pointer);
 
         [DllImport(ApplicationServices, EntryPoint = "AXUIElementCopyAttributeNames")]
         public static extern IntPtr AXUIElementCopyAttributeNames(IntPtr element, ref IntPtr pointer);
@@ -224,11 +224,11 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
                     // foreach.
                     var child = CFArrayGetValueAtIndex(ptr, index);
 
-                    var ptr2 = IntPtr.Zero;
+                    var namesPtr = IntPtr.Zero;
 
-                    AXUIElementCopyAttributeNames(child, ref ptr2);
+                    AXUIElementCopyAttributeNames(child, ref namesPtr);
 
-                    var names = NSArray.ArrayFromHandle<NSObject>(ptr2);
+                    var names = NSArray.ArrayFromHandle<NSObject>(namesPtr);
 
                     // An element whose attribute names cannot be read yields a null array here, and
                     // no names are written.
@@ -272,8 +272,8 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
 
                     // The child is only read from the array, so the array's copies are released,
                     // not the child.
-                    if (ptr2 != IntPtr.Zero)
-                        CFRelease(ptr2);
+                    if (namesPtr != IntPtr.Zero)
+                        CFRelease(namesPtr);
 
                     index++;
                 }
@@ -306,16 +306,16 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         public static bool GetBoolAttribute(IntPtr axUIElementPtr, string attributeName)
         {
             var attribute = GetAttributePtr(axUIElementPtr, attributeName);
-            var ptr = NSValue.ValueFromPointer(attribute);
+            var nsValue = NSValue.ValueFromPointer(attribute);
 
-            if (ptr == null)
+            if (nsValue == null)
                 return false;
 
             var value = false;
 
             try
             {
-                value = ((NSNumber)ptr.NonretainedObjectValue).BoolValue;
+                value = ((NSNumber)nsValue.NonretainedObjectValue).BoolValue;
             }
             catch { }
 
@@ -333,13 +333,13 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         {
             var ptr = GetAttributePtr(axUIElementPtr, (string)AXAttributes.AXFrame);
             
-            var cfRange = new CGRect(0, 0, 0, 0);
+            var cgRect = new CGRect(0, 0, 0, 0);
 
-            AXValueGetValue(ptr, AXValueTypes.CGRectType, ref cfRange);
+            AXValueGetValue(ptr, AXValueTypes.CGRectType, ref cgRect);
             if (ptr != IntPtr.Zero)
                 CFRelease(ptr);
 
-            return cfRange;
+            return cgRect;
         }
 
         /// <summary>
@@ -365,12 +365,12 @@ namespace ZALVAVIA.PhonoWriter.Mac.Services.SpyService
         public static string GetStringAttribute(IntPtr axUIElementPtr, string attributeName)
         {
             var attribute = GetAttributePtr(axUIElementPtr, attributeName);
-            var ptr = NSValue.ValueFromPointer(attribute);
+            var nsValue = NSValue.ValueFromPointer(attribute);
 
-            if (ptr == null || ptr.NonretainedObjectValue == null)
+            if (nsValue == null || nsValue.NonretainedObjectValue == null)
                 return string.Empty;
 
-            var text = ptr.NonretainedObjectValue.Description;
+            var text = nsValue.NonretainedObjectValue.Description;
             CFRelease(attribute);
 
             return text;
