@@ -27,12 +27,12 @@ namespace ZALVAVIA.Tests
         }
 
         [Fact]
-        public void DistancesCountEditsAndHotDogCountsAnAdjacentSwapAsOne()
+        public void DistancesCountEditsAndDamerauLevenshteinCountsAnAdjacentSwapAsOne()
         {
             Assert.Equal(3, DistanceUtil.LevenshteinDistance("kitten", "sitting"));
             Assert.Equal(2, DistanceUtil.LevenshteinDistance("maison", "miason"));
-            Assert.Equal(1, DistanceUtil.HotDogDistance("maison", "miason"));
-            Assert.Equal(4, DistanceUtil.HotDogDistance("", "chat"));
+            Assert.Equal(1, DistanceUtil.DamerauLevenshteinDistance("maison", "miason"));
+            Assert.Equal(4, DistanceUtil.DamerauLevenshteinDistance("", "chat"));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace ZALVAVIA.PhonoWriter.Shared.Utils
         /// Levenshtein distance where swapping two adjacent letters counts as one edit
         /// (optimal string alignment).
         /// </summary>
-        public static int HotDogDistance(string source, string target)
+        public static int DamerauLevenshteinDistance(string source, string target)
         {
             return Distance(source, target, true);
         }

@@ -63,7 +63,7 @@ namespace ZALVAVIA.PhonoWriter.Shared.Predictions.Generators
                 var startIndex = range * id;
                 var end = id == threads - 1 ? words.Count : Math.Min(range * (id + 1), words.Count);
 
-                for (int i = startIndex, max = end; i < max; i++)
+                for (int i = startIndex; i < end; i++)
                 {
                     if (parallelOptions.CancellationToken.IsCancellationRequested)
                         return;
@@ -91,15 +91,14 @@ namespace ZALVAVIA.PhonoWriter.Shared.Predictions.Generators
 
                     // Scores combine spelling distance with consonant and vowel hash distance;
                     // lower is closer.
-                    var currentDistance = DistanceUtil.HotDogDistance(input, words[i].Text.ToLowerInvariant());
-                    var currentDistanceHashInverted = 0;
+                    var currentDistance = DistanceUtil.DamerauLevenshteinDistance(input, words[i].Text.ToLowerInvariant());
                     
-                    var distanceHashConsoants = DistanceUtil.HotDogDistance(hashConsonants, wordConsonants) + currentDistanceHashInverted;
-                    var distanceHashVowels = DistanceUtil.HotDogDistance(hashVowels, wordVowels);
-                    var distanceHash = distanceHashConsoants + distanceHashVowels;
+                    var distanceHashConsonants = DistanceUtil.DamerauLevenshteinDistance(hashConsonants, wordConsonants);
+                    var distanceHashVowels = DistanceUtil.DamerauLevenshteinDistance(hashVowels, wordVowels);
+                    var distanceHash = distanceHashConsonants + distanceHashVowels;
 
                     // Only words within three consonant edits and two vowel edits are kept.
-                    if (distanceHashConsoants < 4 && distanceHashVowels < 3)
+                    if (distanceHashConsonants < 4 && distanceHashVowels < 3)
                     {
                         wordsByValue.TryAdd(words[i], currentDistance + distanceHash);
                     }
