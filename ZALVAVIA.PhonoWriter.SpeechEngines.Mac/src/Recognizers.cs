@@ -96,7 +96,7 @@ namespace ZALVAVIA.PhonoWriter.SpeechEngines.Mac
             for (int i = 0; i < data.Length - 1; i += 2)
             {
                 dataSwapped[i] = data[i + 1];
-                dataSwapped[i + 1] = data[i + 0];
+                dataSwapped[i + 1] = data[i];
             }
 
             /** Enrober le son */

@@ -573,9 +573,9 @@ namespace ZALVAVIA.PhonoWriter.Shared
                     previousWord = TextProvidersManager.CurrentProvider.GetPreviousWord().ToLowerInvariant();
                 });
 
-                // Verb couples are only searched when Dictionary is 1 and the input has at least
-                // two characters.
-                if (e.Input.Length > 1 && Configuration.Dictionary == 1)
+                // Verb couples are only searched in French and when the input has at least two
+                // characters.
+                if (e.Input.Length > 1 && Configuration.Dictionary == (int)Enumerations.LanguagesEnum.Francais)
                 {
                     // Each line of the couples file is matched on "previous word + space + input",
                     // shortest first, up to 9 entries. The previous word and space are then
@@ -585,7 +585,7 @@ namespace ZALVAVIA.PhonoWriter.Shared
                                                   .Where((w) => w.StartsWith(previousWord + " " + e.Input, StringComparison.InvariantCultureIgnoreCase))
                                                   .OrderBy((o) => o.Length)
                                                   .Take(9)
-                                                  .Select((s) => s.Substring((previousWord.Length + 1)))
+                                                  .Select((s) => s.Substring(previousWord.Length + 1))
                                                   .ToList();
 
                     if (verbPredictions.Count > 0)

@@ -35,11 +35,8 @@ namespace ZALVAVIA.PhonoWriter.Shared
             {
                 // The application root is one level above the binaries folder, e.g. C:\App\bin
                 // gives C:\App.
-                var bin = BINARY_PATH;
                 // GetParent returns null at a drive root, which would throw on FullName.
-                var parent = Directory.GetParent(bin);
-                var application = parent.FullName;
-                return application;
+                return Directory.GetParent(BINARY_PATH).FullName;
             }
             
         }

@@ -79,9 +79,7 @@ namespace ZALVAVIA.PhonoWriter.Shared.Managers
                 Directory.CreateDirectory(_enginesPath);
             }
 
-            DirectoryCatalog dirCat = new DirectoryCatalog(_enginesPath);
-
-            aggregatedCatalog.Catalogs.Add(dirCat);
+            aggregatedCatalog.Catalogs.Add(new DirectoryCatalog(_enginesPath));
             _container = new CompositionContainer(aggregatedCatalog);
 
             try

@@ -48,8 +48,8 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
         {
             int thread = Thread.CurrentThread.ManagedThreadId;
             TcpClient client = (TcpClient)obj;
-            StreamWriter _streamWriter = new StreamWriter(client.GetStream(), Encoding.UTF8);
-            StreamReader _streamReader = new StreamReader(client.GetStream(), Encoding.UTF8);
+            StreamWriter streamWriter = new StreamWriter(client.GetStream(), Encoding.UTF8);
+            StreamReader streamReader = new StreamReader(client.GetStream(), Encoding.UTF8);
             Task pending = Task.CompletedTask;
 
             _requestsByClient.TryAdd(thread, 0);
@@ -59,7 +59,7 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
                 string data;
                 try
                 {
-                    data = _streamReader.ReadLine();
+                    data = streamReader.ReadLine();
                 }
                 catch (IOException e)
                 {
@@ -106,8 +106,8 @@ namespace ZALVAVIA.PhonoWriter.Shared.Services
                             }
 
                             string json = _responseSerializer.Serialize(response);
-                            _streamWriter.WriteLine(json);
-                            _streamWriter.Flush();
+                            streamWriter.WriteLine(json);
+                            streamWriter.Flush();
                             // Unless a newer request came meanwhile, which is then still answered.
                             _requestsByClient.TryUpdate(thread, 0, task);
                         }

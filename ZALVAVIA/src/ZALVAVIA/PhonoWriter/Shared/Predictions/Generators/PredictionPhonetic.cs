@@ -34,9 +34,9 @@ namespace ZALVAVIA.PhonoWriter.Shared.Predictions.Generators
 
                 var item = results[i].text;
                 // Drops short results, those with a period, typographic apostrophe or leading
-                // hyphen, and, except for dictionary 3, capitalised results when the input starts
+                // hyphen, and, except for German, capitalised results when the input starts
                 // lowercase.
-                if (item.Length < 2 || item.Contains(".") || item.Contains("’") || item.Substring(0, 1) == "-" || (dictionary.Number != 3 && char.IsLower(input[0]) && char.IsUpper(item[0])))
+                if (item.Length < 2 || item.Contains(".") || item.Contains("’") || item.Substring(0, 1) == "-" || (dictionary.Number != (int)Enumerations.LanguagesEnum.Deutsch && char.IsLower(input[0]) && char.IsUpper(item[0])))
                 {
                     try
                     {
