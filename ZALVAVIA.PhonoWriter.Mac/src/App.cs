@@ -24,14 +24,11 @@ namespace ZALVAVIA.PhonoWriter.Mac
         #endregion
 
         #region Properties
-        #region Existing Overrides
         /// <summary>
         /// Reads CFBundleVersion from Info.plist; a missing key makes this throw.
         /// </summary>
         override public string Version => NSBundle.MainBundle.InfoDictionary[new NSString("CFBundleVersion")].ToString();
-        #endregion
 
-        #region Existing Properties
         override public IWindow AboutWindow { get; protected set; }
         public AboutViewController AboutViewController { get; private set; }
         public AboutWindowController AboutWindowController { get; private set; }
@@ -62,7 +59,6 @@ namespace ZALVAVIA.PhonoWriter.Mac
 
         override public Shared.Constants Constants => _constants;
         override public Shared.IConfiguration Configuration { get; protected set; }
-        #endregion
 
         #region Keys
         /// <summary>

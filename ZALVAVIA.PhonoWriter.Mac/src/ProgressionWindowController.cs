@@ -9,9 +9,6 @@ namespace ZALVAVIA.PhonoWriter.Mac
     public partial class ProgressionWindowController : NSWindowController, IProgressionWindow
     {
         #region Properties
-        #region Existing Overrides
-        #endregion
-        #region Existing Properties
         /// <summary>
         /// Hides the base View property with the typed content controller.
         /// </summary>
@@ -26,7 +23,6 @@ namespace ZALVAVIA.PhonoWriter.Mac
             get => View.Value;
             set => View.Value = value;
         }
-        #endregion
         #endregion
 
         #region Constructors
